@@ -53,6 +53,8 @@ public class Siene01_01_ui : MonoBehaviour {
 
 
         StartCoroutine("direct_startTitle");
+        // The title turns away while the screen fades out, then the stage loads.
+        FadeManager.Instance.LoadLevel("02_main", mainParam.FADE_TIME);
     }
 
     /// <summary>

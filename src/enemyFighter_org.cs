@@ -109,6 +109,7 @@ public class enemyFighter_org : MonoBehaviour {
             Destroy(myExp, m_myExplosionLifeTime);
 
             Destroy(gameObject);// 接触したら消える。
+            mainParam.m_nowLostEnemyShipNum++;
         }
     }
     #endregion
