@@ -43,7 +43,7 @@ namespace UnityEngine {
         }
 
         /// <summary>Removes the object at the end of the frame in which t seconds have passed.</summary>
-        public static void Destroy(Object obj, float t = 0) => Engine.s_destroys.Add((((obj as Component)?.gameObject ?? (GameObject)obj), Engine.s_time + t));
+        public static void Destroy(Object obj, float t = 0) => Engine.s_destroys.Add(((GameObject)obj, Engine.s_time + t));
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).m_keep = true;
 

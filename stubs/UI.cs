@@ -27,8 +27,7 @@ namespace UnityEngine {
     public class GUIStyle { }
 
     public struct Color {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b, float a) { }
     }
 
     public struct Rect {

@@ -31,6 +31,21 @@ public class JobTests {
         return (way.x * forward.x + way.y * forward.y + way.z * forward.z) / Vector3.Distance(to, from.position);
     }
 
+    /// <summary>A collider tagged so, as a shot or another thing of the larger program.</summary>
+    static GameObject Place(string tag, Vector3 at) {
+        GameObject placed = new GameObject(tag) { tag = tag };
+        placed.AddComponent<SphereCollider>();
+        placed.transform.position = at;
+        return placed;
+    }
+
+    static void AssertRemovedAfter(GameObject removed, float seconds) {
+        Engine.Run(seconds - 0.1f);
+        Assert.True(removed != null);
+        Engine.Run(0.2f);
+        Assert.True(removed == null);
+    }
+
     /// <summary>Runs the stage past its lead-in and the enemy intro, into the fleet's fight.</summary>
     static void LoadStageAfterIntro() {
         Load("02_main");
@@ -176,14 +191,10 @@ public class JobTests {
         Load("02_main");
         Engine.Run(5.5f);
         GameObject ship = GameObject.FindWithTag("enemy_ship");
-        GameObject other = new GameObject("rock") { tag = "Untagged" };
-        other.AddComponent<SphereCollider>();
-        other.transform.position = ship.transform.position;
+        Place("Untagged", ship.transform.position);
         Engine.Run(1f / 60);
         Assert.True(ship != null);
-        GameObject shot = new GameObject("myBullet") { tag = "myBullet" };
-        shot.AddComponent<SphereCollider>();
-        shot.transform.position = ship.transform.position;
+        GameObject shot = Place("myBullet", ship.transform.position);
         Engine.Run(1f / 60);
         Assert.True(ship == null);
         Assert.Equal(1, mainParam.m_nowLostEnemyShipNum);
@@ -191,10 +202,7 @@ public class JobTests {
         Assert.Equal(mainParam.m_nowCreateEnemyShipNum - 1, int.Parse(Text("enemyShipRemainCnt").Substring(2)));
         GameObject explosion = Find("explosion");
         Assert.Equal(0, Vector3.Distance(explosion.transform.position, shot.transform.position), 0.1);
-        Engine.Run(9.9f);
-        Assert.True(explosion != null);
-        Engine.Run(0.2f);
-        Assert.True(explosion == null);
+        AssertRemovedAfter(explosion, 10);
     }
 
     [Fact]
@@ -206,17 +214,12 @@ public class JobTests {
         Engine.Run(0.5f);
         Assert.Equal(50, Vector3.Distance(start, shot.transform.position), 0.1);
         Assert.True(Facing(shot.transform, start) < -0.999);
-        GameObject rock = new GameObject("rock");
-        rock.AddComponent<SphereCollider>();
-        rock.transform.position = shot.transform.position;
+        GameObject rock = Place("Untagged", shot.transform.position);
         Engine.Run(1f / 60);
         Assert.True(shot == null);
         GameObject explosion = Find("explosion");
         Assert.Equal(0, Vector3.Distance(explosion.transform.position, rock.transform.position), 2.0);
-        Engine.Run(4.9f);
-        Assert.True(explosion != null);
-        Engine.Run(0.2f);
-        Assert.True(explosion == null);
+        AssertRemovedAfter(explosion, 5);
     }
 
     [Fact]
@@ -224,8 +227,7 @@ public class JobTests {
         Load("02_main");
         Transform earth = Find("earth").transform;
         Quaternion turned = earth.rotation;
-        GameObject hit = new GameObject("shot") { tag = "Untagged" };
-        hit.AddComponent<SphereCollider>();
+        GameObject hit = Place("Untagged", new Vector3(0, 0, 0));
         Engine.Run(1f / 60);
         Assert.Equal(100, mainParam.m_earthHP);
         Assert.NotEqual(turned, earth.rotation);
