@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class Siene01_01_ui : MonoBehaviour {
 
-    private const float UI_ROTATE_VALUE_PER_MIN = 50;
+    private const float UI_ROTATE_VALUE_PER_SEC = 50;
     /// <summary>
     /// Static, so the chosen dropdown index outlives the scene change and stays readable through
     /// getControlerValue.
@@ -63,7 +63,7 @@ public class Siene01_01_ui : MonoBehaviour {
     /// </summary>
     IEnumerator direct_startTitle() {
         while (true) {
-            m_nowUiRotateValue = m_titlePanel.transform.eulerAngles.x + UI_ROTATE_VALUE_PER_MIN * Time.deltaTime;
+            m_nowUiRotateValue = m_titlePanel.transform.eulerAngles.x + UI_ROTATE_VALUE_PER_SEC * Time.deltaTime;
             if (90 <= m_nowUiRotateValue) {
                 m_nowUiRotateValue = 90;
             }
