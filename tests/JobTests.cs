@@ -1,4 +1,4 @@
-// One test a job of the jobs table, then the branches those jobs rest on. Each loads a scene of example/
+// One test a job, then the branches those jobs rest on. Each loads a scene of example/
 // as the program does, runs frames, and acts only as the engine, the user or the missing parts would.
 using System.Collections.Generic;
 using System.Linq;
