@@ -202,14 +202,13 @@ public class Siene02_00_mainCtl : MonoBehaviour {
             // m_preTime starts at 0, so the first ship can appear as soon as mode 1 begins if
             // Time.time already exceeds the interval.
             if (mainParam.ENEMYSHIP_WARP_INTER <= m_nowTime - m_preTime) {
-                Vector3 nextEnemyShipApperPoint = new Vector3(0, 0, 0);
-                nextEnemyShipApperPoint = getApperPoint();
+                Vector3 nextEnemyShipApperPoint = getApperPoint();
 
                 //敵艦の位置が取れない場合は作成しない
                 if ((nextEnemyShipApperPoint.x != 0) || (nextEnemyShipApperPoint.y != 0) || (nextEnemyShipApperPoint.z != 0)) {
                     // Reached only when the slot was free; a zero vector means it was taken, and
                     // m_preTime is left unchanged so another slot is tried next frame.
-                    GameObject enemyShipObj = Instantiate(m_enemy_ship_01, nextEnemyShipApperPoint, Quaternion.identity) as GameObject;
+                    GameObject enemyShipObj = Instantiate(m_enemy_ship_01, nextEnemyShipApperPoint, Quaternion.identity);
                     // A Slerp factor of 1 gives the target rotation outright, so the ship faces
                     // Earth on spawn.
                     enemyShipObj.transform.rotation = Quaternion.Slerp(enemyShipObj.transform.rotation, Quaternion.LookRotation(m_earth.transform.position - enemyShipObj.transform.position), 1);
@@ -227,7 +226,7 @@ public class Siene02_00_mainCtl : MonoBehaviour {
         // The flag keeps it to one boss however many frames mode 2 lasts.
         if (!isExistBossShipFlg) {
             //空白地帯に出現 
-            GameObject enemyBoss = Instantiate(m_enemy_boss, new Vector3(10, 180, 920), Quaternion.identity) as GameObject;
+            Instantiate(m_enemy_boss, new Vector3(10, 180, 920), Quaternion.identity);
             isExistBossShipFlg = true;
         }
     }
@@ -277,7 +276,7 @@ public class Siene02_00_mainCtl : MonoBehaviour {
         m_LOE_bar.rectTransform.sizeDelta = new Vector2(m_LOE_barWidth * (mainParam.m_earthHP / 100), 20);
 
         // Ships alive equals created minus lost, padded to three digits, e.g. 7 shows "× 007".
-        m_enemyShipRemainCnt_UI_Text.text = ("× " + (mainParam.m_nowCreateEnemyShipNum - mainParam.m_nowLostEnemyShipNum).ToString().PadLeft(3, '0')).ToString();
+        m_enemyShipRemainCnt_UI_Text.text = "× " + (mainParam.m_nowCreateEnemyShipNum - mainParam.m_nowLostEnemyShipNum).ToString().PadLeft(3, '0');
 
     }
 }

@@ -258,7 +258,6 @@ public class camera_script : MonoBehaviour {
 
         // Status 0 returns the camera to chasing and lets the boss start firing.
         m_myStatus = 0;
-        m_myStatus = 0;
 
         yield break;
     }

@@ -35,7 +35,7 @@ public class enemyBoss : MonoBehaviour {
         m_earth = GameObject.Find("earth");
         m_player = GameObject.Find("Player");
         GameObject cameraObj = GameObject.Find("Main Camera");
-        m_ins_camera_script = cameraObj.GetComponent(typeof(camera_script)) as camera_script;
+        m_ins_camera_script = cameraObj.GetComponent<camera_script>();
         m_myTransform = transform; // 自身のTransformを入れる
         m_myTransform.LookAt(m_earth.transform);
 
@@ -44,7 +44,6 @@ public class enemyBoss : MonoBehaviour {
         //バレットの発射場所一覧をセットする処理
         //------------------
         m_firePointList = new List<GameObject>();
-        m_firePointList.Clear();
         // Only direct children tagged bossFire_point at Start are used; fire points added later
         // are ignored.
         foreach (Transform child in transform) {
@@ -119,7 +118,7 @@ public class enemyBoss : MonoBehaviour {
                         m_myBullet
                         , firePoint.transform.position
                         , firePoint.transform.rotation
-                        ) as GameObject;
+                        );
                     // Bullets are removed 8 seconds after spawning.
                     Destroy(myBullet, m_killBulletTime); //xx.0秒前に削除
                 }

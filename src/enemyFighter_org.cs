@@ -90,7 +90,7 @@ public class enemyFighter_org : MonoBehaviour {
             GameObject myBullet = Instantiate(
                 m_myBullet
                 , m_bullet_point.transform.position
-                , m_myTransform.rotation) as GameObject;
+                , m_myTransform.rotation);
             Destroy(myBullet, m_killBulletTime); //xx.0秒前に削除
 
             m_preTime = Time.time;
@@ -105,7 +105,7 @@ public class enemyFighter_org : MonoBehaviour {
         // Only player shots destroy the ship; the explosion is removed after 10 seconds.
         if (col.tag == "myBullet") {
             //爆発オブジェクト生成
-            GameObject myExp = Instantiate(m_myExplosion, m_myTransform.position, m_myTransform.rotation) as GameObject;
+            GameObject myExp = Instantiate(m_myExplosion, m_myTransform.position, m_myTransform.rotation);
             Destroy(myExp, m_myExplosionLifeTime);
 
             Destroy(gameObject);// 接触したら消える。

@@ -25,7 +25,7 @@ public class enemyShipBullet : MonoBehaviour {
             m_myExplosion
             , m_myTransform.position
             , m_myTransform.rotation
-            ) as GameObject;
+            );
 
         Destroy(enemyShipBLT_hit, 5f);
 

@@ -80,7 +80,6 @@ namespace UnityEngine {
         }
 
         public T GetComponent<T>() where T : Component => m_components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => m_components.FirstOrDefault(type.IsInstanceOfType);
 
         public T GetComponentInChildren<T>() where T : Component =>
             GetComponent<T>() ?? transform.m_children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
